@@ -16,7 +16,7 @@ namespace CALNELIA.AppStatistics.SingleApp.Services
         public void CreateAccessRecordReport(DateTime? date, bool overwrite)
         {
             var day = Day(date);
-            Save(overwrite, a => a.Date == day && a.Hour == null, Records(day).GroupBy(a => (a.AppId, a.Path))
+            Save(overwrite, a => a.Date == day && a.Hour == null, () => Records(day).GroupBy(a => (a.AppId, a.Path))
                 .Select(g => new StatisticsEverydayAccessDV { AppId = g.Key.AppId, Date = day, Path = g.Key.Path, Pv = g.Count(), Uv = Uv(g) }));
         }
 
@@ -26,7 +26,7 @@ namespace CALNELIA.AppStatistics.SingleApp.Services
         public void CreateAccessRecordReportToHour(DateTime? date, bool overwrite)
         {
             var day = Day(date);
-            Save(overwrite, a => a.Date == day && a.Hour != null, Records(day).GroupBy(a => (a.AppId, a.Path, a.CreatedAt.Hour))
+            Save(overwrite, a => a.Date == day && a.Hour != null, () => Records(day).GroupBy(a => (a.AppId, a.Path, a.CreatedAt.Hour))
                 .Select(g => new StatisticsEverydayAccessDV { AppId = g.Key.AppId, Date = day, Hour = g.Key.Hour, Path = g.Key.Path, Pv = g.Count(), Uv = Uv(g) }));
         }
 
@@ -36,7 +36,7 @@ namespace CALNELIA.AppStatistics.SingleApp.Services
         public void CreateEventRecordReport(DateTime? date, bool overwrite)
         {
             var day = Day(date);
-            Save(overwrite, a => a.Date == day, Records(day).GroupBy(a => (a.AppId, a.EventName))
+            Save(overwrite, a => a.Date == day, () => Records(day).GroupBy(a => (a.AppId, a.EventName))
                 .Select(g => new StatisticsEverydayEventDV { AppId = g.Key.AppId, Date = day, EventName = g.Key.EventName, Count = g.Count(), Uv = Uv(g) }));
         }
 
@@ -46,28 +46,26 @@ namespace CALNELIA.AppStatistics.SingleApp.Services
         public void CreateClientReport(DateTime? date, bool overwrite)
         {
             var day = Day(date);
-            var next = day.AddDays(1);
-            var newClients = dbClient.Queryable<StatisticsClient>().Where(a => a.CreatedAt >= day && a.CreatedAt < next).Select(a => a.ClientNo).ToList();
-            Save(overwrite, a => a.Date == day, Records(day).GroupBy(a => a.AppId)
-                .Select(g => new StatisticsEverydayClient { AppId = g.Key, Date = day, NewCount = g.Select(a => a.ClientNo).Distinct().Count(newClients.Contains), ActiveCount = Uv(g) }));
+            Save(overwrite, a => a.Date == day, () =>
+            {
+                var newClients = dbClient.Queryable<StatisticsClient>().Where(a => a.CreatedAt.Date == day).Select(a => a.ClientNo).ToList();
+                return Records(day).GroupBy(a => a.AppId)
+                    .Select(g => new StatisticsEverydayClient { AppId = g.Key, Date = day, NewCount = g.Select(a => a.ClientNo).Distinct().Count(newClients.Contains), ActiveCount = Uv(g) });
+            });
         }
 
         private static DateTime Day(DateTime? date) => (date ?? DateTime.Today.AddDays(-1)).Date;
 
         private static int Uv(IEnumerable<StatisticsEventRecord> records) => records.Select(a => a.ClientNo).Distinct().Count();
 
-        private List<StatisticsEventRecord> Records(DateTime day)
-        {
-            var next = day.AddDays(1);
-            return dbClient.Queryable<StatisticsEventRecord>().Where(a => a.CreatedAt >= day && a.CreatedAt < next).ToList();
-        }
+        private List<StatisticsEventRecord> Records(DateTime day) => dbClient.Queryable<StatisticsEventRecord>().Where(a => a.CreatedAt.Date == day).ToList();
 
-        // 覆盖时先删除当天的行；当天已有行则不再写入
-        private void Save<T>(bool overwrite, Expression<Func<T, bool>> dayRows, IEnumerable<T> rows) where T : class
+        // 覆盖时先删除当天的行；当天已有行则不再读取和写入
+        private void Save<T>(bool overwrite, Expression<Func<T, bool>> dayRows, Func<IEnumerable<T>> rows) where T : class
         {
             if (overwrite) dbClient.Deleteable<T>().Where(dayRows).ExecuteCommand();
             if (dbClient.Queryable<T>().Where(dayRows).Count() > 0) return;
-            foreach (var row in rows) dbClient.Insertable(row).ExecuteReturnSnowflakeId();
+            foreach (var row in rows()) dbClient.Insertable(row).ExecuteReturnSnowflakeId();
         }
     }
 }
