@@ -4,11 +4,7 @@ using CALNELIA.AppStatistics.SingleApp.Services;
 using SqlSugar;
 
 var builder = WebApplication.CreateBuilder(args);
-builder.Services.AddScoped<ISqlSugarClient>(s => new SqlSugarClient(new ConnectionConfig
-{
-    ConnectionString = s.GetRequiredService<IConfiguration>().GetConnectionString("Statistics"),
-    DbType = DbType.Sqlite
-}));
+builder.Services.AddScoped<ISqlSugarClient>(s => new SqlSugarClient(s.GetRequiredService<IConfiguration>().GetConnectionString("Statistics")));
 builder.Services.AddScoped<SmStatisticsReportService>();
 builder.Services.AddControllers().AddDynamicApiControllers();
 

@@ -5,16 +5,6 @@ using Microsoft.EntityFrameworkCore;
 
 namespace SqlSugar
 {
-    /// <summary>数据库类型</summary>
-    public enum DbType { Sqlite }
-
-    /// <summary>连接配置</summary>
-    public class ConnectionConfig
-    {
-        public string ConnectionString { get; set; }
-        public DbType DbType { get; set; }
-    }
-
     /// <summary>数据库客户端</summary>
     public interface ISqlSugarClient
     {
@@ -26,7 +16,7 @@ namespace SqlSugar
     }
 
     /// <summary>数据库客户端（EF Core DbContext），模型由 InitTables 的类型组成</summary>
-    public class SqlSugarClient(ConnectionConfig config) : DbContext, ISqlSugarClient
+    public class SqlSugarClient(string connectionString) : DbContext, ISqlSugarClient
     {
         private static readonly HashSet<Type> Types = [];
         private static long LastId;
@@ -40,7 +30,7 @@ namespace SqlSugar
             Database.EnsureCreated();
         }
 
-        protected override void OnConfiguring(DbContextOptionsBuilder options) => options.UseSqlite(config.ConnectionString);
+        protected override void OnConfiguring(DbContextOptionsBuilder options) => options.UseSqlite(connectionString);
 
         protected override void OnModelCreating(ModelBuilder model)
         {
