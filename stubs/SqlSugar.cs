@@ -23,11 +23,12 @@ namespace SqlSugar
 
         public SqlSugarClient CodeFirst => this;
 
-        /// <summary>登记实体类型并建表</summary>
+        /// <summary>登记实体类型并建表；WAL 日志使读与写可以并发</summary>
         public void InitTables(params Type[] types)
         {
             Types.UnionWith(types);
             Database.EnsureCreated();
+            Database.ExecuteSqlRaw("PRAGMA journal_mode=WAL");
         }
 
         protected override void OnConfiguring(DbContextOptionsBuilder options) => options.UseSqlite(connectionString);
