@@ -26,6 +26,11 @@ namespace CALNELIA.AppStatistics.SingleApp.Controllers
         private readonly ISqlSugarClient DbClient;
 
         /// <summary>
+        /// 客户端与事件的登记锁
+        /// </summary>
+        private static readonly Lock RegisterLock = new();
+
+        /// <summary>
         /// 构造方法
         /// </summary>
         /// <param name="dbClient"></param>
@@ -68,6 +73,7 @@ namespace CALNELIA.AppStatistics.SingleApp.Controllers
 
             // First() yields 0 when no app has this key, so events for unknown apps are discarded.
             if (appId != 0)
+            lock (RegisterLock)
             {
                 // This value is read but never stored in the record.
                 var reqUrl = r.Headers["request-from"].ToString();
@@ -96,8 +102,7 @@ namespace CALNELIA.AppStatistics.SingleApp.Controllers
                     .Where(a => a.Id == client.Id).ExecuteCommand();
                 }
 
-                // Event names are registered per app, so one name may exist once in each app. The
-                // count-then-insert is not atomic, so two concurrent requests can both insert.
+                // Event names are registered per app, so one name may exist once in each app.
                 if (DbClient.Queryable<StatisticsEvent>().Where(a => a.AppId == appId && a.Name == vo.EventName).Count() == 0)
                 {
                     DbClient.Insertable<StatisticsEvent>(new()

@@ -52,6 +52,9 @@ public class StatisticsTests : IDisposable
         Assert.Equal([$"{appId}|web|click|c1|/home", $"{appId}||view|c1|/a", $"{appId}||view|c2|/a"], await Rows("SmEventRecord", "appId", "channelKey", "eventName", "clientNo", "path"));
         Assert.Equal(["c1|ua1", "c2|"], await Rows("SmClient", "clientNo", "userAgent"));
         Assert.Equal(["click", "view"], await Rows("SmEvent", "name"));
+        ThreadPool.SetMinThreads(50, 50);
+        Parallel.For(0, 50, i => Hit($"k=k1&cn=n{i % 9}&ac=n{i % 9}&p=%2Fa").Wait());
+        foreach (var rows in new[] { await Rows("SmClient", "clientNo"), await Rows("SmEvent", "name") }) Assert.Equal(rows.Distinct(), rows);
     }
 
     [Fact]
